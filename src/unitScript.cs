@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 
 public class unitScript : MonoBehaviour
 {
@@ -201,7 +200,7 @@ public class unitScript : MonoBehaviour
 
         // Reversed so the list runs from source to target.
         currentPath.Reverse();
-
+        path = currentPath;
 
 
     }

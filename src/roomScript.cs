@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class roomScript : MonoBehaviour
+{
+    public gameController.roomType typeOfRoom;
+}
