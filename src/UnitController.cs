@@ -54,7 +54,9 @@ public class unitController : MonoBehaviour {
 
 
         foreach (unitScript a in listOfUnits) {
-
+            if (a.isChild) {
+                continue;
+            }
             switch (a.currentJob) {
                 case gameController.jobTypes.Unemployed:
                     Unemployed++;
@@ -76,8 +78,8 @@ public class unitController : MonoBehaviour {
                     Priests++;
                     curPriests++;
                     break;
-                // MakingTheSex units are not counted in any job. Children are counted under
-                // whatever job they hold, even though cycleUpdate ignores them.
+                // MakingTheSex units are not counted in any job, and children are left out, as
+                // cycleUpdate leaves them out.
                 case gameController.jobTypes.MakingTheSex:
                     break;
 
@@ -173,7 +175,7 @@ public class unitController : MonoBehaviour {
             if (this.curFarmer > Farmer) {
                 int cFarm = (this.curFarmer - Farmer);
                 for (int i = 0; i < cFarm; i++) {
-                    unitScript us = curFarmer[UnityEngine.Random.Range(0, curFarmer.Count - 1)];
+                    unitScript us = curFarmer[UnityEngine.Random.Range(0, curFarmer.Count)];
                     curFarmer.Remove(us);
                     curUnemployed.Add(us);
                     us.currentJob = gameController.jobTypes.Unemployed;
@@ -189,7 +191,7 @@ public class unitController : MonoBehaviour {
 
                             break;
                         }
-                        unitScript us = curUnemployed[UnityEngine.Random.Range(0, curUnemployed.Count - 1)];
+                        unitScript us = curUnemployed[UnityEngine.Random.Range(0, curUnemployed.Count)];
                         curUnemployed.Remove(us);
                         curFarmer.Add(us);
                         us.currentJob = gameController.jobTypes.Farmer;
@@ -208,7 +210,7 @@ public class unitController : MonoBehaviour {
             if (this.curHydropologists > Hydropologists) {
                 int cFarm = (this.curHydropologists - Hydropologists);
                 for (int i = 0; i < cFarm; i++) {
-                    unitScript us = curHydropologists[UnityEngine.Random.Range(0, curHydropologists.Count - 1)];
+                    unitScript us = curHydropologists[UnityEngine.Random.Range(0, curHydropologists.Count)];
                     curHydropologists.Remove(us);
                     curUnemployed.Add(us);
                     us.currentJob = gameController.jobTypes.Unemployed;
@@ -221,7 +223,7 @@ public class unitController : MonoBehaviour {
                         if (curUnemployed.Count <= 0) {
                             break;
                         }
-                        unitScript us = curUnemployed[UnityEngine.Random.Range(0, curUnemployed.Count - 1)];
+                        unitScript us = curUnemployed[UnityEngine.Random.Range(0, curUnemployed.Count)];
                         curUnemployed.Remove(us);
                         curHydropologists.Add(us);
                         us.currentJob = gameController.jobTypes.Hydopolists;
@@ -236,7 +238,7 @@ public class unitController : MonoBehaviour {
             if (this.curScientists > Scientists) {
                 int cFarm = (this.curScientists - Scientists);
                 for (int i = 0; i < cFarm; i++) {
-                    unitScript us = curScientists[UnityEngine.Random.Range(0, curScientists.Count - 1)];
+                    unitScript us = curScientists[UnityEngine.Random.Range(0, curScientists.Count)];
                     curScientists.Remove(us);
                     curUnemployed.Add(us);
                     us.currentJob = gameController.jobTypes.Unemployed;
@@ -249,7 +251,7 @@ public class unitController : MonoBehaviour {
                         if (curUnemployed.Count <= 0) {
                             break;
                         }
-                        unitScript us = curUnemployed[UnityEngine.Random.Range(0, curUnemployed.Count - 1)];
+                        unitScript us = curUnemployed[UnityEngine.Random.Range(0, curUnemployed.Count)];
                         curUnemployed.Remove(us);
                         curScientists.Add(us);
                         us.currentJob = gameController.jobTypes.Scientist;
@@ -264,7 +266,7 @@ public class unitController : MonoBehaviour {
             if (this.curPriests > Priests) {
                 int cFarm = (this.curPriests - Priests);
                 for (int i = 0; i < cFarm; i++) {
-                    unitScript us = curPriests[UnityEngine.Random.Range(0, curPriests.Count - 1)];
+                    unitScript us = curPriests[UnityEngine.Random.Range(0, curPriests.Count)];
                     curPriests.Remove(us);
                     curUnemployed.Add(us);
                     us.currentJob = gameController.jobTypes.Unemployed;
@@ -277,7 +279,7 @@ public class unitController : MonoBehaviour {
                         if (curUnemployed.Count <= 0) {
                             break;
                         }
-                        unitScript us = curUnemployed[UnityEngine.Random.Range(0, curUnemployed.Count - 1)];
+                        unitScript us = curUnemployed[UnityEngine.Random.Range(0, curUnemployed.Count)];
                         curUnemployed.Remove(us);
                         curPriests.Add(us);
                         us.currentJob = gameController.jobTypes.Priest;
@@ -304,14 +306,13 @@ public class unitController : MonoBehaviour {
                 }
             }
             if (possibleList.Count >= 2) {
-                unitScript unitOne = possibleList[UnityEngine.Random.Range(0, possibleList.Count - 1)];
-                // Each partner is removed from both lists, so the second pick cannot repeat the
-                // first, and the pair is not counted as unemployed when the counts are saved.
+                unitScript unitOne = possibleList[UnityEngine.Random.Range(0, possibleList.Count)];
+                // Each partner is removed from possibleList, so the second pick cannot repeat the
+                // first. Once paired, both leave curUnemployed, so the pair is not counted as
+                // unemployed when the counts are saved.
                 possibleList.Remove(unitOne);
-                curUnemployed.Remove(unitOne);
-                unitScript unitTwo = possibleList[UnityEngine.Random.Range(0, possibleList.Count - 1)];
+                unitScript unitTwo = possibleList[UnityEngine.Random.Range(0, possibleList.Count)];
                 possibleList.Remove(unitTwo);
-                curUnemployed.Remove(unitTwo);
 
                 tileScript toHabitat;
                 foreach (tileScript b in GameObject.FindGameObjectWithTag("GameController").GetComponent<gameController>().allTiles) {
@@ -325,6 +326,8 @@ public class unitController : MonoBehaviour {
                                 bp.setInfo(unitOne, unitTwo, toHabitat);
                                 unitOne.currentJob = gameController.jobTypes.MakingTheSex;
                                 unitTwo.currentJob = gameController.jobTypes.MakingTheSex;
+                                curUnemployed.Remove(unitOne);
+                                curUnemployed.Remove(unitTwo);
                                 break;
                             }
                         }
@@ -369,6 +372,10 @@ public class unitController : MonoBehaviour {
                             tR = gameController.roomType.Habitat;
                             break;
                     }
+                    // A unit already on a tile of its job stays put.
+                    if (a.currentTile.tileType == tC && a.currentTile.room.typeOfRoom == tR) {
+                        continue;
+                    }
                     // Tiles are read from a gameController on this same GameObject, while the
                     // breeding search above finds one by the "GameController" tag.
                     foreach (tileScript b in GetComponent<gameController>().allTiles) {
@@ -382,7 +389,7 @@ public class unitController : MonoBehaviour {
                     }
                     if (legitTiles.Count > 0) {
                         Debug.Log(a.unitName + " is moving");
-                        int toMove = Random.Range(0, legitTiles.Count - 1);
+                        int toMove = Random.Range(0, legitTiles.Count);
                         // The old tile is freed and the new one is marked occupied before the move
                         // starts. Later units in this loop then skip the chosen tile, even though
                         // the unit has not arrived yet.

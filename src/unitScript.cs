@@ -182,7 +182,7 @@ public class unitScript : MonoBehaviour
         }
 
 
-        if (prev[target] == null)
+        if (prev[target] == null && target != source)
         {
             // No route between target
             return;

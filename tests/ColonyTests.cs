@@ -123,6 +123,7 @@ public class ColonyTests
     {
         Habitat(1);
         unitScript farmer = Unit(gameController.jobTypes.Farmer, 0, 0);
+        Unit(gameController.jobTypes.Farmer, 0, 0, true);
         Begin();
         uc.Farmer = 0;
         uc.Priests = 1;
@@ -142,10 +143,11 @@ public class ColonyTests
     [Fact]
     public void UnitsWalkToAFreeTileOfTheirJob()
     {
-        tileScript[] home = Habitat(2);
-        tileScript field = Tile(Room(gameController.roomType.HydroPonics), gameController.tileContents.HydroPonics, 2, 0);
-        home[0].isOccupied = home[1].isOccupied = true;
-        unitScript stuck = Unit(gameController.jobTypes.Unemployed, 1, 0);
+        tileScript[] home = Habitat(3);
+        tileScript field = Tile(Room(gameController.roomType.HydroPonics), gameController.tileContents.HydroPonics, 3, 0);
+        home[0].isOccupied = home[1].isOccupied = home[2].isOccupied = true;
+        unitScript stuck = Unit(gameController.jobTypes.Scientist, 1, 0);
+        unitScript idle = Unit(gameController.jobTypes.Unemployed, 2, 0);
         unitScript farmer = Unit(gameController.jobTypes.Farmer, 0, 0);
         Begin();
         Frames(10);
@@ -160,6 +162,11 @@ public class ColonyTests
         Assert.False(farmer.moving);
         Assert.Same(field, farmer.currentTile);
         Assert.Equal(0, Vector3.Distance(farmer.transform.position, field.transform.position));
+
+        // home[0] is free now, but at the next cycle a unit already on a tile of its job stays put.
+        Frames(1);
+        Assert.False(idle.moving);
+        Assert.False(home[0].isOccupied);
     }
 
     [Fact]
@@ -182,6 +189,9 @@ public class ColonyTests
         Assert.Same(grid[2, 1], route[3]);
         for (int i = 1; i < route.Count; i++)
             Assert.Contains(route[i], route[i - 1].neighbours);
+
+        unit.GeneratePathTo(grid[0, 0]);
+        Assert.Single((List<tileScript>)path.GetValue(unit));
 
         unit.GeneratePathTo(island);
         Assert.Null(path.GetValue(unit));
