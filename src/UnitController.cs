@@ -54,6 +54,7 @@ public class unitController : MonoBehaviour {
 
 
         foreach (unitScript a in listOfUnits) {
+            // Children are left out, as cycleUpdate leaves them out.
             if (a.isChild) {
                 continue;
             }
@@ -78,8 +79,7 @@ public class unitController : MonoBehaviour {
                     Priests++;
                     curPriests++;
                     break;
-                // MakingTheSex units are not counted in any job, and children are left out, as
-                // cycleUpdate leaves them out.
+                // MakingTheSex units are not counted in any job.
                 case gameController.jobTypes.MakingTheSex:
                     break;
 
