@@ -98,7 +98,6 @@ public class unitScript : MonoBehaviour
         // The starting tile is marked free before the unit leaves it.
         currentTile.isOccupied = false;
 
-        moveList.Clear();
         // The move list always runs from the current position to the target tile's position.
         moveList.Insert(0, (this.transform.position));
         moveList.Add(gc.gameObject.GetComponent<helpFunctions>().tileToVector(targetTile));
