@@ -117,7 +117,7 @@ public class unitScript : MonoBehaviour
 
     }
 
-    public void GeneratePathTo(tileScript targetPass)
+    public void GeneratePathTo(tileScript target)
     {
         path = null;
 
@@ -126,7 +126,6 @@ public class unitScript : MonoBehaviour
 
         List<tileScript> unvisited = new List<tileScript>();
         tileScript source = this.currentTile;
-        tileScript target = targetPass;
 
 
         // The source starts at zero, so it is the first tile picked below.
