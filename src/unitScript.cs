@@ -76,7 +76,7 @@ public class unitScript : MonoBehaviour
                 Destroy(this.transform.GetChild(0).gameObject);
 
                 //Create Adult VERSION
-                GameObject newUnit = GameObject.Instantiate(gc.gameObject.GetComponent<gameController>().adultModel);
+                GameObject newUnit = GameObject.Instantiate(gc.adultModel);
                 newUnit.transform.parent = this.transform;
                 newUnit.transform.localPosition = new Vector3(0, 0, 0);
                 Debug.Log(unitName + " just Grew Up, HAPPY BIRTHDAY");
