@@ -173,8 +173,8 @@ public class unitController : MonoBehaviour {
             // The surplus is taken from the recorded count, not the list size. For example, a
             // recorded 5 farmers with a request of 3 sends 2 farmers back to the unemployed pool.
             if (this.curFarmer > Farmer) {
-                int cFarm = (this.curFarmer - Farmer);
-                for (int i = 0; i < cFarm; i++) {
+                int difference = (this.curFarmer - Farmer);
+                for (int i = 0; i < difference; i++) {
                     unitScript us = curFarmer[UnityEngine.Random.Range(0, curFarmer.Count)];
                     curFarmer.Remove(us);
                     curUnemployed.Add(us);
@@ -185,8 +185,8 @@ public class unitController : MonoBehaviour {
             // request of 6 against 2 farmers and 3 unemployed ends with 5 farmers.
             if (this.curFarmer < Farmer) {
                 if (curUnemployed.Count > 0) {
-                    int cFarm = (this.curFarmer - Farmer) * -1;
-                    for (int i = 0; i < cFarm; i++) {
+                    int difference = (this.curFarmer - Farmer) * -1;
+                    for (int i = 0; i < difference; i++) {
                         if (curUnemployed.Count <= 0) {
 
                             break;
@@ -208,8 +208,8 @@ public class unitController : MonoBehaviour {
             // a released farmer can become a priest in the same cycle, but a released priest
             // cannot become a farmer.
             if (this.curHydropologists > Hydropologists) {
-                int cFarm = (this.curHydropologists - Hydropologists);
-                for (int i = 0; i < cFarm; i++) {
+                int difference = (this.curHydropologists - Hydropologists);
+                for (int i = 0; i < difference; i++) {
                     unitScript us = curHydropologists[UnityEngine.Random.Range(0, curHydropologists.Count)];
                     curHydropologists.Remove(us);
                     curUnemployed.Add(us);
@@ -218,8 +218,8 @@ public class unitController : MonoBehaviour {
             }
             if (this.curHydropologists < Hydropologists) {
                 if (curUnemployed.Count > 0) {
-                    int cFarm = (this.curHydropologists - Hydropologists) * -1;
-                    for (int i = 0; i < cFarm; i++) {
+                    int difference = (this.curHydropologists - Hydropologists) * -1;
+                    for (int i = 0; i < difference; i++) {
                         if (curUnemployed.Count <= 0) {
                             break;
                         }
@@ -236,8 +236,8 @@ public class unitController : MonoBehaviour {
         // Check Sci
         if (this.curScientists != Scientists) {
             if (this.curScientists > Scientists) {
-                int cFarm = (this.curScientists - Scientists);
-                for (int i = 0; i < cFarm; i++) {
+                int difference = (this.curScientists - Scientists);
+                for (int i = 0; i < difference; i++) {
                     unitScript us = curScientists[UnityEngine.Random.Range(0, curScientists.Count)];
                     curScientists.Remove(us);
                     curUnemployed.Add(us);
@@ -246,8 +246,8 @@ public class unitController : MonoBehaviour {
             }
             if (this.curScientists < Scientists) {
                 if (curUnemployed.Count > 0) {
-                    int cFarm = (this.curScientists - Scientists) * -1;
-                    for (int i = 0; i < cFarm; i++) {
+                    int difference = (this.curScientists - Scientists) * -1;
+                    for (int i = 0; i < difference; i++) {
                         if (curUnemployed.Count <= 0) {
                             break;
                         }
@@ -264,8 +264,8 @@ public class unitController : MonoBehaviour {
         // Check Pri
         if (this.curPriests != Priests) {
             if (this.curPriests > Priests) {
-                int cFarm = (this.curPriests - Priests);
-                for (int i = 0; i < cFarm; i++) {
+                int difference = (this.curPriests - Priests);
+                for (int i = 0; i < difference; i++) {
                     unitScript us = curPriests[UnityEngine.Random.Range(0, curPriests.Count)];
                     curPriests.Remove(us);
                     curUnemployed.Add(us);
@@ -274,8 +274,8 @@ public class unitController : MonoBehaviour {
             }
             if (this.curPriests < Priests) {
                 if (curUnemployed.Count > 0) {
-                    int cFarm = (this.curPriests - Priests) * -1;
-                    for (int i = 0; i < cFarm; i++) {
+                    int difference = (this.curPriests - Priests) * -1;
+                    for (int i = 0; i < difference; i++) {
                         if (curUnemployed.Count <= 0) {
                             break;
                         }
