@@ -180,7 +180,7 @@ public class unitScript : MonoBehaviour
         }
 
 
-        if (prev[target] == null && target != source)
+        if (dist[target] == Mathf.Infinity)
         {
             // No route between target
             return;
